@@ -1,0 +1,20 @@
+using UnityEngine;
+
+public class GatedLinks : MonoBehaviour
+{
+	private UILabel label;
+	
+	protected void Awake()
+	{
+		label=GetComponent<UILabel>();
+	}
+	
+	protected void OnClick()
+	{
+		string url=label.GetUrlAtPosition(UICamera.lastWorldPosition);
+		AgeGate.ShowDialog(()=>
+		{
+			Application.OpenURL(url);
+		},null);
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class HotspotManager : MonoBehaviour {
+
+	const int rayDistance = 5000;
+	const string hotspotTag = "Hotspot";
+	
+	void Update () {
+		
+	}
+}

@@ -1,0 +1,36 @@
+using UnityEngine;
+
+public class MXTFPSmonitor : MonoBehaviour {
+	
+	float updateInterval;
+	
+	float accumulated;
+	float framesDrawn;
+	float timeLeft;
+	
+	
+	void Start () 
+	{
+		updateInterval = 0.5F;
+		timeLeft = updateInterval;
+	}
+
+	void Update () 
+	{
+		timeLeft -= Time.deltaTime;
+		accumulated += Time.timeScale/Time.deltaTime;
+		framesDrawn++;
+		
+		// Interval ended - update GUI text and start new interval
+		if( timeLeft <= 0.0 )
+		{
+			// display two fractional digits (f2 format)
+			float fps = accumulated/framesDrawn;
+			string format = System.String.Format("{0:F2} FPS",fps);
+			gameObject.GetComponent<UILabel>().text = format;
+			timeLeft = updateInterval;
+			accumulated = 0f;
+			framesDrawn = 0f;
+		}	
+	}
+}

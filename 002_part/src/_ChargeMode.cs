@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public enum _ChargeMode
+{
+	Once,
+	Clamp,
+	Loop,
+	PingPong
+}
