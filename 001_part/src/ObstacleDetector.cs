@@ -24,7 +24,7 @@ public class ObstacleDetector : MonoBehaviour
     protected void Start ()
     {
         // turns out that being aware of obstacles causes trouble for other parts, only on hard for now
-        if (Session.instance.difficulty == Difficulty.Hard)
+        if (Session.instance.difficulty == DifficultyLevel.Hard)
         {
             StartCoroutine (CollisionChecks ());
         }

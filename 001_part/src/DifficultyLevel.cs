@@ -1,0 +1,7 @@
+public enum DifficultyLevel
+{
+	Noob,
+	Easy,
+	Medium,
+	Hard
+}
