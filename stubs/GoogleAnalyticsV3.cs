@@ -3,7 +3,6 @@ using UnityEngine;
 
 public class GoogleAnalyticsV3 : MonoBehaviour
 {
-	public string trackingCode;
 	public void StartSession() { Host.Record("Analytics.StartSession"); }
 	public void StopSession() { Host.Record("Analytics.StopSession"); }
 	public void LogScreen(string title) { Host.Record("Analytics.LogScreen: " + title); }

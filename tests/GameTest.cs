@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
@@ -28,6 +30,50 @@ public abstract class GameTest : IDisposable
 		Progress.newsRead = default(DateTime);
 		Session.instance = new Session();
 		Session.proposed = new Session();
+	}
+
+	protected static string SaveFile { get { return Path.Combine(Application.persistentDataPath, "playerProgress.sav"); } }
+
+	// The game's own loader, as it runs at start for the singleton.
+	protected static UserProgress LoadFile(string path)
+	{
+		try { return (UserProgress)typeof(UserProgress).GetMethod("LoadProgress", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { path }); }
+		catch (TargetInvocationException e) { throw e.InnerException; }
+	}
+
+	// Steps frames until the condition holds, waiting in real time for what the network does.
+	protected static bool WaitFor(Func<bool> condition, int milliseconds = 10000)
+	{
+		var end = DateTime.UtcNow.AddMilliseconds(milliseconds);
+		while (!condition() && DateTime.UtcNow < end)
+		{
+			Host.Step();
+			System.Threading.Thread.Sleep(5);
+		}
+		return condition();
+	}
+
+	protected static void LoadMain()
+	{
+		Scenes.Register();
+		Host.LoadScene("Main");
+	}
+
+	// An object by its path from a root object, active or not: "UI Root/Landing/Play".
+	protected static GameObject Find(string path)
+	{
+		var parts = path.Split('/');
+		var t = GameObject.Find(parts[0]).transform;
+		foreach (var part in parts.Skip(1)) t = t.Find(part);
+		return t.gameObject;
+	}
+
+	protected static T Find<T>(string path) { return Find(path).GetComponent<T>(); }
+
+	// Sets a private static, as a fresh start of the app would have it.
+	protected static void SetStatic(Type type, string field, object value)
+	{
+		type.GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, value);
 	}
 
 	public virtual void Dispose()

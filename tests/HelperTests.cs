@@ -74,7 +74,7 @@ public class HelperTests : GameTest
 		Assert.True(task != null);
 
 		gate.Set();
-		Assert.True(Host.RunUntil(() => done, 5));
+		Assert.True(WaitFor(() => done));
 		Host.Step();
 		Assert.True(task == null);
 	}

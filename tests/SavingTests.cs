@@ -11,15 +11,6 @@ using Xunit;
 // J21: progress and settings survive a restart.
 public class SavingTests : GameTest
 {
-	static string SaveFile { get { return Path.Combine(Application.persistentDataPath, "playerProgress.sav"); } }
-
-	// The game's own loader, as it runs at start for the singleton.
-	static UserProgress LoadFile(string path)
-	{
-		try { return (UserProgress)typeof(UserProgress).GetMethod("LoadProgress", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { path }); }
-		catch (TargetInvocationException e) { throw e.InnerException; }
-	}
-
 	static DifficultyProgress Score(DifficultyLevel level, int score)
 	{
 		return new DifficultyProgress { Difficulty = level, Score = score, Timestamp = DateTime.UtcNow, Mode = GameMode.SpaceFlight };

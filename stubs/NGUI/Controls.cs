@@ -8,7 +8,17 @@ public class UIButton : MonoBehaviour
 {
 	public List<EventDelegate> onClick = new List<EventDelegate>();
 	[SerializeField] bool mIsEnabled = true;
-	public bool isEnabled { get { return mIsEnabled && enabled; } set { mIsEnabled = value; } }
+	// As in NGUI, a disabled button's collider is off, so taps do not reach it.
+	public bool isEnabled
+	{
+		get { return mIsEnabled && enabled; }
+		set
+		{
+			mIsEnabled = value;
+			var c = GetComponent<Collider>();
+			if (c != null) c.enabled = value;
+		}
+	}
 	protected void OnClick() { if (isEnabled) EventDelegate.Execute(onClick); }
 }
 

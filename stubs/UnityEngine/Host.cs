@@ -53,7 +53,11 @@ namespace UnityEngine
 		}
 
 		// Registers a scene; the first one registered is index 0.
-		public static void AddScene(string name, Action build) { scenes.Add((name, build)); }
+		public static void AddScene(string name, Action build)
+		{
+			int i = scenes.FindIndex(s => s.name == name);
+			if (i >= 0) scenes[i] = (name, build); else scenes.Add((name, build));
+		}
 
 		// Loads a scene at once, as the player does when the game starts.
 		public static void LoadScene(string name)
@@ -225,9 +229,11 @@ namespace UnityEngine
 			IT_Gesture.Raise(new SwipeInfo { startPoint = start, angle = angle, speed = speed });
 		}
 
-		// A tap on a UI object: OnPress(true), OnPress(false), then OnClick, as NGUI's UICamera sends them.
+		// A tap on the centre of a UI object: OnPress(true), OnPress(false), then OnClick, as
+		// NGUI's UICamera sends them. An object whose collider is off gets nothing.
 		public static void Tap(GameObject target)
 		{
+			UICamera.lastWorldPosition = target.transform.position;
 			Press(target, true);
 			Press(target, false);
 			SendUI(target, "OnClick", null);
@@ -239,6 +245,8 @@ namespace UnityEngine
 		}
 		static void SendUI(GameObject target, string message, object arg)
 		{
+			var collider = target.GetComponent<Collider>();
+			if (collider != null && !collider.enabled) return;
 			UICamera.currentTouchObject = target;
 			foreach (var c in target.components.ToArray())
 				if (c is MonoBehaviour b && b.isActiveAndEnabled) Messages.Send(b, message, arg);

@@ -77,7 +77,9 @@ namespace UnityEngine
 				if (tree[i].activeInHierarchy == before[i]) continue;
 				foreach (var c in tree[i].components.ToArray())
 				{
-					if (value) c.Activate();
+					// While a scene is built, what wakes waits for the build to end.
+					if (value && Host.deferAwake != null && !c.awoken) { if (!Host.deferAwake.Contains(c)) Host.deferAwake.Add(c); }
+					else if (value) c.Activate();
 					else c.Deactivate();
 				}
 			}
@@ -102,6 +104,7 @@ namespace UnityEngine
 		internal Component AddRaw(Type type)
 		{
 			var c = (Component)Activator.CreateInstance(type, true);
+			Prefabs.InitSerialized(c);
 			Attach(c);
 			if (Host.deferAwake != null) Host.deferAwake.Add(c);
 			else if (activeInHierarchy) c.Activate();

@@ -55,6 +55,19 @@ namespace UnityEngine
 						yield return f;
 		}
 
+		// Unity never leaves a serialized string, array, list or plain class null.
+		internal static void InitSerialized(object o, int depth = 0)
+		{
+			foreach (var f in SerializedFields(o.GetType()))
+			{
+				var t = f.FieldType;
+				if (f.GetValue(o) != null || typeof(Object).IsAssignableFrom(t) || t.IsValueType || t.IsAbstract || depth > 6) continue;
+				object v = t == typeof(string) ? "" : t.IsArray ? Array.CreateInstance(t.GetElementType(), 0) : Activator.CreateInstance(t, true);
+				if (!(v is string) && !(v is IList)) InitSerialized(v, depth + 1);
+				f.SetValue(o, v);
+			}
+		}
+
 		static bool Storable(Type t)
 		{
 			if (t.IsArray) return Storable(t.GetElementType());
