@@ -10,6 +10,17 @@ public static partial class Scenes
 	{
 		Host.AddScene("Loader", BuildLoader);
 		Host.AddScene("Main", BuildMain);
+		Host.AddScene("Space", BuildSpace);
+		Host.AddScene("AR Space", BuildSpace);
+	}
+
+	// An object by its path from a root object, active or not: "UI Root/Landing/Play".
+	public static GameObject Find(string path)
+	{
+		var parts = path.Split('/');
+		var t = GameObject.Find(parts[0]).transform;
+		foreach (var part in parts.Skip(1)) t = t.Find(part);
+		return t.gameObject;
 	}
 
 	#region Building helpers

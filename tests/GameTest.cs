@@ -59,14 +59,7 @@ public abstract class GameTest : IDisposable
 		Host.LoadScene("Main");
 	}
 
-	// An object by its path from a root object, active or not: "UI Root/Landing/Play".
-	protected static GameObject Find(string path)
-	{
-		var parts = path.Split('/');
-		var t = GameObject.Find(parts[0]).transform;
-		foreach (var part in parts.Skip(1)) t = t.Find(part);
-		return t.gameObject;
-	}
+	protected static GameObject Find(string path) { return Scenes.Find(path); }
 
 	protected static T Find<T>(string path) { return Find(path).GetComponent<T>(); }
 

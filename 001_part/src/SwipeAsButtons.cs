@@ -7,11 +7,11 @@ public class SwipeAsButtons : MonoBehaviour
 	public float allowedDeviation = 10f;
 	
 	/// <summary>
-	/// True only when a and b differ by strictly less than difference. Equal values return false.
+	/// True when a and b differ by strictly less than difference. Equal values return true.
 	/// </summary>
 	private static bool DifferenceLessThan(float a, float b, float difference)
 	{
-		return (a < b && b < (a+difference)) || (b < a && a < (b+difference));
+		return (a <= b && b < (a+difference)) || (b < a && a < (b+difference));
 	}
 	
 	protected void OnEnable()

@@ -121,15 +121,15 @@ namespace UnityEngine
 			RunCoroutines(true);
 			foreach (var o in destroyQueue.ToArray()) Prefabs.DestroyNow(o);
 			destroyQueue.Clear();
-			if (pendingAsync != null && pendingAsync.progress < 0.9f) pendingAsync.progress = Math.Min(0.9f, pendingAsync.progress + 0.3f);
+			// An async load climbs to 0.9, shows that for a frame at least, then activates when allowed.
 			if (pendingAsync != null && pendingAsync.progress >= 0.9f && pendingAsync.allowSceneActivation)
 			{
-				var op = pendingAsync;
+				pendingScene = pendingAsync.scene;
+				pendingAsync.progress = 1;
+				pendingAsync.isDone = true;
 				pendingAsync = null;
-				pendingScene = op.scene;
-				op.progress = 1;
-				op.isDone = true;
 			}
+			else if (pendingAsync != null) pendingAsync.progress = Math.Min(0.9f, pendingAsync.progress + 0.3f);
 			if (pendingScene != null)
 			{
 				var name = pendingScene;
