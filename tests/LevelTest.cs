@@ -8,7 +8,8 @@ public abstract class LevelTest : GameTest
 	protected AnimatorSpaceship Ship;
 	protected Pooler Pooler;
 
-	protected void StartLevel(DifficultyLevel difficulty = DifficultyLevel.Easy, string vehicle = "Space_Jet", bool tutorial = false)
+	// With the way cleared, the spawners put what they spawn far to the side, out of the ship's reach.
+	protected void StartLevel(DifficultyLevel difficulty = DifficultyLevel.Easy, string vehicle = "Space_Jet", bool tutorial = false, bool clearTheWay = true)
 	{
 		Settings.Initialize();
 		Settings.ShowTutorial = tutorial;
@@ -19,6 +20,9 @@ public abstract class LevelTest : GameTest
 		Level = Object.FindObjectOfType<ContinuousSpaceLevel>();
 		Ship = Level.spaceship;
 		Pooler = Level.GetComponent<Pooler>();
+		if (clearTheWay)
+			foreach (var spawner in new Spawner[] { Level.asteroidSpawner, Level.coinSpawner, Level.powerupSpawner, Level.superCoinSpawner })
+				spawner.transform.position += new Vector3(500, 0, 0);
 	}
 
 	// A pooled object put ahead of the ship, moving toward it with the rest of space.

@@ -51,7 +51,7 @@ public class FlightTests : LevelTest
 	[Fact]
 	public void FlyingCountsDistanceAndPointsAndSpawnsByDistance()
 	{
-		StartLevel(DifficultyLevel.Easy);
+		StartLevel(DifficultyLevel.Easy, clearTheWay: false);
 		var returned = new Dictionary<string, int>();
 		Pooler.Destroyed += go => returned[Kind(go)] = returned.TryGetValue(Kind(go), out var n) ? n + 1 : 1;
 		Assert.True(Host.RunUntil(() => Level.Distance > 1000, 30));
@@ -91,7 +91,7 @@ public class FlightTests : LevelTest
 	[Fact]
 	public void WinningGivesTheMedalByTimeTheScoreChallengesAndAVictoryLap()
 	{
-		StartLevel(DifficultyLevel.Easy);
+		StartLevel(DifficultyLevel.Easy, clearTheWay: false);
 		Ship.invulnerabilityCount = 1000;
 		Host.Press(Find("UI Root/HUD/Boost"), true);
 		Assert.True(Host.RunUntil(() => !Level.playing, 120, 1 / 30f));

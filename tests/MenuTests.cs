@@ -166,10 +166,11 @@ public class ChooserTests : GameTest
 		Session.proposed.level = "Space";
 		Find<BriefingMenu>("UI Root/Briefing").Activate();
 		Find<BriefingMenu>("UI Root/Briefing").EnableButtons();
-		Tap("Briefing/Play");
+		Host.Tap(Find("UI Root/Briefing/Play"));
+		Host.Step();
 		Assert.Equal("Loader", Application.loadedLevelName);
 		Assert.Equal(DifficultyLevel.Easy, Session.instance.difficulty);
-		Assert.True(Host.Saw("Movie: Space.mp4"));
+		Assert.True(Host.RunUntil(() => Host.Saw("Movie: Space.mp4"), 1));
 	}
 
 	[Fact]
@@ -179,7 +180,8 @@ public class ChooserTests : GameTest
 		var play = Find<PlayMenu>("UI Root/Play");
 		play.Activate();
 		play.EnableButtons();
-		Tap("Play/Play Now");
+		Host.Tap(Find("UI Root/Play/Play Now"));
+		Host.Step();
 		Assert.Equal("Space", Session.instance.level);
 		Assert.Equal("Loader", Application.loadedLevelName);
 	}
