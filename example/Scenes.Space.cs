@@ -266,8 +266,9 @@ public static partial class Scenes
 		trigger.onRelease.Add(Call(hud, "OnUnboost"));
 		Button(h, "Ability", Call(hud, "OnRepulse"));
 		Button(h, "Pause", Call(hud, "RequestPause"));
-		Button(h, "Resume", Call(hud, "UnPause"));
-		Button(h, "Main Menu", Call(hud, "LoadDefault"));
+		var paused = Node("Pause Panel", root);
+		Button(paused, "Resume", Call(hud, "UnPause"));
+		Button(paused, "Main Menu", Call(hud, "LoadDefault"));
 
 		var tutorial = Menu<TutorialPanelController>(root, "Tutorial", true);
 		tutorial.gameObject.AddComponent<Animator>();

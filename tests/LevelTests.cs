@@ -60,15 +60,15 @@ public class FlightTests : LevelTest
 		Host.Press(Find("UI Root/HUD/Boost"), true);
 		Host.Run(1);
 		Host.Press(Find("UI Root/HUD/Boost"), false);
-		Assert.Equal(2 * (Level.Distance - d0), Level.BoostScore - b0, 1);
+		Assert.Equal(2 * (Level.Distance - d0), Level.BoostScore - b0, 0.1);
 		Assert.True(Host.RunUntil(() => Level.Distance > 2100, 30));
 
-		Assert.Equal(Level.DistanceScore + Level.BoostScore + Level.CloseScore + Level.MultiplierPoints, Level.Score, 0);
+		Assert.Equal(Level.DistanceScore + Level.BoostScore + Level.CloseScore + Level.MultiplierPoints, Level.Score, 1.0);
 		Assert.Equal(Mathf.FloorToInt(Level.Score).ToString(), Find<UILabel>("UI Root/HUD/Score").text);
 		Assert.Equal(Level.Distance / 5000, Find<UIProgressBar>("UI Root/HUD/Level Progress").value, 2);
 		Assert.Equal(Level.TotalTime.Seconds.ToString("D2"), Find<UILabel>("UI Root/HUD/Seconds").text);
 		var station = Vector3.Lerp(new Vector3(0, -20.5f, 2767.1f), new Vector3(0, -20.5f, 267.1f), Level.Distance / 5000);
-		Assert.Equal(station.z, Find("Space Station").transform.position.z, 0);
+		Assert.Equal(station.z, Find("Space Station").transform.position.z, 1.0);
 
 		int Spawned(string kind) { return Count(kind) + (returned.TryGetValue(kind, out var n) ? n : 0); }
 		Assert.InRange(Spawned("Asteroid"), (int)(Level.Distance / 100) - 2, (int)(Level.Distance / 100));

@@ -1,0 +1,134 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+// J17 to J20: pausing, the tutorial, the end menu and the difficulty rules.
+public class EndTests : LevelTest
+{
+	void Lose()
+	{
+		Ship.Health = 1;
+		HitAsteroid();
+		Assert.True(Host.RunUntil(() => Object.FindObjectOfType<LevelEndMenu>() != null, 5));
+		Host.Run(1);
+	}
+
+	[Fact]
+	public void PauseStopsTheClockAndTheMainMenuIsBehindAConfirmation()
+	{
+		StartLevel();
+		Host.Run(1);
+		Assert.Equal(SleepTimeout.NeverSleep, Screen.sleepTimeout);
+		Host.Tap(Hud("Pause").gameObject);
+		float distance = Level.Distance;
+		Host.Run(2);
+		Assert.Equal(0, Time.timeScale);
+		Assert.Equal(distance, Level.Distance);
+		Assert.Equal(SleepTimeout.SystemSetting, Screen.sleepTimeout);
+		Assert.False(Hud("Ability").isEnabled);
+
+		Host.Tap(Find("UI Root/Pause Panel/Resume"));
+		Host.Run(1);
+		Assert.Equal(1, Time.timeScale);
+		Assert.True(Level.Distance > distance);
+		Assert.Equal(SleepTimeout.NeverSleep, Screen.sleepTimeout);
+
+		Host.Tap(Hud("Pause").gameObject);
+		Host.Tap(Find("UI Root/Pause Panel/Main Menu"));
+		Host.Run(1);
+		Assert.Equal("Are you sure your want to go to the main menu?", Find<UILabel>("UI Root/Confirmation/Label").text);
+		Host.Tap(Find("UI Root/Confirmation/Continue"));
+		Host.Step();
+		Assert.Equal("Loader", Application.loadedLevelName);
+		Assert.Equal(1, Time.timeScale);
+	}
+
+	[Fact]
+	public void TutorialWaitsForEachMoveThenStartsTheGameAndTurnsItselfOff()
+	{
+		StartLevel(tutorial: true);
+		Assert.False(Level.playing);
+		var tutorial = Find<Animator>("UI Root/Tutorial");
+		var ship = Ship.GetComponent<Animator>();
+		ship.Play("Flying");
+
+		Assert.True(Host.RunUntil(() => tutorial.GetBool("Tilt Left"), 10));
+		Host.Tilt(new Vector3(-0.5f, 0, 0));
+		Assert.True(Host.RunUntil(() => tutorial.GetBool("Tilt Right"), 5));
+		Host.Tilt(new Vector3(0.5f, 0, 0));
+		Assert.True(Host.RunUntil(() => tutorial.GetBool("Show Swiping"), 5));
+		Host.Tilt(Vector3.zero);
+		// The host plays the ship's animations, as its animator controller does on each trigger.
+		foreach (var (cue, angle, trigger, state) in new[] { ("Swipe Left", 180f, "BarrelLeft", "BarrelRollL"),
+			("Swipe Right", 0f, "BarrelRight", "BarrelRollR"), ("Swipe Up", 90f, "PitchUp", "PitchUp"), ("Swipe Down", 270f, "PitchDown", "PitchDown") })
+		{
+			Assert.True(Host.RunUntil(() => tutorial.GetBool(cue), 10), cue);
+			Host.Swipe(new Vector2(640, 360), angle);
+			Assert.True(ship.GetBool(trigger));
+			ship.Play(state);
+			Host.Run(0.5f);
+			ship.Play("Flying");
+		}
+		Assert.True(Host.RunUntil(() => tutorial.GetBool("Repulse"), 10));
+		Assert.False(Level.playing);
+		Host.Tap(Hud("Ability").gameObject);
+		Assert.True(Host.RunUntil(() => tutorial.GetBool("Boost"), 5));
+		Host.Press(Find("UI Root/HUD/Boost"), true);
+		Assert.True(ship.GetBool("Boost"));
+		ship.Play("Thrusters On", 1);
+		Assert.True(Host.RunUntil(() => Level.playing, 10));
+		Assert.False(Settings.ShowTutorial);
+	}
+
+	[Fact]
+	public void EndMenuPlaysAgainGoesToTheMainMenuSharesAndBuysBehindTheAgeGate()
+	{
+		StartLevel();
+		Lose();
+		Host.Tap(Find("UI Root/End Menu/Share"));
+		Assert.True(Host.Saw("FB.Login"));
+		var score = Object.FindObjectOfType<LevelEndMenu>().finalScore;
+		Assert.Contains(Host.Output, line => line.StartsWith("FB.Feed: link=https://store.example/games.html caption=I just scored " + score.ToString("N0") + " "));
+		Host.Output.Clear();
+		Host.Tap(Find("UI Root/End Menu/Share"));
+		Assert.False(Host.Saw("FB.Login"));
+		Assert.True(Host.Saw("FB.Feed"));
+
+		Host.Tap(Find("UI Root/End Menu/Buy Now"));
+		Host.Run(1);
+		var prompt = Find<UILabel>("UI Root/Age Gate/Prompt").text;
+		var shape = new[] { "Square", "Triangle", "Circle" }.Single(s => prompt.Contains(s.ToUpper()));
+		Host.Press(Find("UI Root/Age Gate/" + shape), true);
+		Host.Run(3.1f);
+		Assert.True(Host.Saw("OpenURL: https://store.example"));
+
+		Host.Tap(Find("UI Root/End Menu/Play Again"));
+		Assert.True(Host.RunUntil(() => Application.loadedLevelName == "Loader", 1));
+		StartLevel();
+		Lose();
+		Host.Tap(Find("UI Root/End Menu/Main Menu"));
+		Assert.True(Host.RunUntil(() => Application.loadedLevelName == "Loader", 1));
+	}
+
+	[Fact]
+	public void HardMarksDangerousAsteroidsAndNoobAsteroidsDoNotDrift()
+	{
+		StartLevel(DifficultyLevel.Hard);
+		var ahead = Place("Asteroid", 0, 300).GetComponent<Animator>();
+		var aside = Place("Asteroid", 20, 300).GetComponent<Animator>();
+		Host.Run(0.3f);
+		Assert.True(ahead.GetBool("Dangerous"));
+		Assert.False(aside.GetBool("Dangerous"));
+		var sizes = Enumerable.Range(0, 30).Select(i => Level.asteroidSpawner.Spawn().localScale.x).Distinct().OrderBy(s => s);
+		Assert.Equal(new[] { 4f, 6f, 8f }, sizes);
+		Assert.Contains(Object.FindObjectsOfType(typeof(Asteroid)).Cast<Asteroid>(), a => a.GetComponent<Rigidbody>().velocity != Vector3.zero);
+
+		StartLevel(DifficultyLevel.Noob);
+		var still = Place("Asteroid", 0, 300);
+		Host.Run(0.3f);
+		Assert.Equal(Vector3.zero, still.GetComponent<Rigidbody>().velocity);
+		Assert.False(still.GetComponent<Animator>().GetBool("Dangerous"));
+		Assert.Equal(new[] { 2f, 3f }, Enumerable.Range(0, 30).Select(i => Level.asteroidSpawner.Spawn().localScale.x).Distinct().OrderBy(s => s));
+	}
+}
