@@ -37,13 +37,13 @@ namespace UnityEngine
 	{
 		public static Vector3 acceleration;
 		public static Vector3 mousePosition;
-		internal static bool mousePressed;
+		internal static bool mouseDown;
 		public static Gyroscope gyro { get; private set; } = new Gyroscope();
 		internal static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
 		public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
-		public static bool GetMouseButtonDown(int button) { return mousePressed; }
-		internal static void EndFrame() { keysDown.Clear(); }
-		internal static void Reset() { acceleration = mousePosition = Vector3.zero; gyro = new Gyroscope(); mousePressed = false; keysDown.Clear(); }
+		public static bool GetMouseButtonDown(int button) { return mouseDown && button == 0; }
+		internal static void EndFrame() { keysDown.Clear(); mouseDown = false; }
+		internal static void Reset() { acceleration = mousePosition = Vector3.zero; gyro = new Gyroscope(); EndFrame(); }
 	}
 
 	public static class SystemInfo

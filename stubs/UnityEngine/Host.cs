@@ -238,10 +238,13 @@ namespace UnityEngine
 			Press(target, false);
 			SendUI(target, "OnClick", null);
 		}
-		public static void Press(GameObject target, bool pressed)
+		public static void Press(GameObject target, bool pressed) { SendUI(target, "OnPress", pressed); }
+
+		// A touch on the screen at a point, seen by Input during the next frame.
+		public static void TapScreen(Vector2 point)
 		{
-			Input.mousePressed = pressed;
-			SendUI(target, "OnPress", pressed);
+			Input.mousePosition = point;
+			Input.mouseDown = true;
 		}
 		static void SendUI(GameObject target, string message, object arg)
 		{
