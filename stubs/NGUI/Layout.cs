@@ -56,7 +56,7 @@ public class UIScrollView : MonoBehaviour
 	public UIPanel panel { get { return GetComponent<UIPanel>(); } }
 }
 
-// Moves a panel's local position toward a target each frame, then calls onFinished.
+// Moves a scroll view's panel toward a target each frame, then calls onFinished.
 public class SpringPanel : MonoBehaviour
 {
 	public delegate void OnFinished();
@@ -77,11 +77,20 @@ public class SpringPanel : MonoBehaviour
 	protected void Update()
 	{
 		var t = transform;
-		t.localPosition = Vector3.Lerp(t.localPosition, target, Mathf.Clamp01(strength * Time.unscaledDeltaTime));
+		Move(Vector3.Lerp(t.localPosition, target, Mathf.Clamp01(strength * Time.unscaledDeltaTime)));
 		if ((t.localPosition - target).sqrMagnitude > 0.01f) return;
-		t.localPosition = target;
+		Move(target);
 		enabled = false;
 		if (onFinished != null) onFinished();
+	}
+
+	// As a scroll view moves, its clip region moves the other way: what is seen stays in place.
+	void Move(Vector3 to)
+	{
+		var delta = to - transform.localPosition;
+		transform.localPosition = to;
+		var panel = GetComponent<UIPanel>();
+		if (panel != null) panel.baseClipRegion = new Vector4(panel.baseClipRegion.x - delta.x, panel.baseClipRegion.y - delta.y, panel.baseClipRegion.z, panel.baseClipRegion.w);
 	}
 }
 

@@ -50,6 +50,7 @@ namespace UnityEngine
 			Application.loadedLevelName = "";
 			PlayerPrefs.Load();
 			FB.IsLoggedIn = false;
+			SystemInfo.supportsGyroscope = false;
 		}
 
 		// Registers a scene; the first one registered is index 0.
