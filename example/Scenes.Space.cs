@@ -143,10 +143,8 @@ public static partial class Scenes
 
 	static GameObject EndMenu()
 	{
-		var go = Node("End Menu");
-		go.AddComponent<UIPanel>();
-		go.AddComponent<Animation>().clip = new AnimationClip { name = "Show" };
-		var menu = go.AddComponent<LevelEndMenu>();
+		var menu = Menu<LevelEndMenu>(null, "End Menu", true);
+		var go = menu.gameObject;
 		menu.finalScoreLabel = Label(go, "Score");
 		menu.timeLabel = Label(go, "Time");
 		menu.highScoreLabel = Label(go, "High Score");

@@ -5,8 +5,7 @@ using UnityEngine;
 public class FBResult
 {
 	public string Text { get; private set; }
-	public string Error { get; private set; }
-	public FBResult(string text, string error = null) { Text = text; Error = error; }
+	public FBResult(string text) { Text = text; }
 }
 
 public delegate void FacebookDelegate(FBResult result);

@@ -7,7 +7,7 @@ using UnityEngine;
 
 public class iTween : MonoBehaviour
 {
-	public enum EaseType { linear, easeInSine, easeOutSine, easeInOutSine, easeInQuad, easeOutQuad, easeInOutQuad }
+	public enum EaseType { linear, easeInSine, easeOutSine }
 
 	Hashtable args;
 	float elapsed, time, delay;
@@ -33,7 +33,7 @@ public class iTween : MonoBehaviour
 		tween.args = args;
 		tween.time = F(args, "time", 1);
 		tween.delay = F(args, "delay", 0);
-		tween.ease = args["easetype"] is EaseType e ? e : args["easetype"] is string s ? (EaseType)Enum.Parse(typeof(EaseType), s) : EaseType.easeOutSine;
+		tween.ease = args["easetype"] is EaseType e ? e : EaseType.easeOutSine;
 		tween.value = value;
 		tween.apply = apply;
 		return tween;
@@ -95,11 +95,7 @@ public class iTween : MonoBehaviour
 		{
 			case EaseType.linear: return t;
 			case EaseType.easeInSine: return 1 - Mathf.Cos(t * Mathf.PI / 2);
-			case EaseType.easeOutSine: return Mathf.Sin(t * Mathf.PI / 2);
-			case EaseType.easeInOutSine: return -(Mathf.Cos(Mathf.PI * t) - 1) / 2;
-			case EaseType.easeInQuad: return t * t;
-			case EaseType.easeOutQuad: return 1 - (1 - t) * (1 - t);
-			default: return t < 0.5f ? 2 * t * t : 1 - 2 * (1 - t) * (1 - t);
+			default: return Mathf.Sin(t * Mathf.PI / 2);
 		}
 	}
 

@@ -62,7 +62,6 @@ public class UIToggle : MonoBehaviour
 public class UIProgressBar : MonoBehaviour
 {
 	public delegate void OnDragFinished();
-	public static UIProgressBar current;
 	public OnDragFinished onDragFinished;
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 	[SerializeField] float mValue = 1;
@@ -75,9 +74,7 @@ public class UIProgressBar : MonoBehaviour
 			value = Mathf.Clamp01(value);
 			if (value == mValue) return;
 			mValue = value;
-			current = this;
 			EventDelegate.Execute(onChange);
-			current = null;
 		}
 	}
 }

@@ -32,10 +32,7 @@ public class EventDelegate
 	}
 	public EventDelegate(MonoBehaviour target, string methodName) { mTarget = target; mMethodName = methodName; }
 
-	public MonoBehaviour target { get { return mTarget; } }
-	public string methodName { get { return mMethodName; } }
 	public Parameter[] parameters { get { return mParameters; } set { mParameters = value; } }
-	public bool isValid { get { return mCallback != null || mTarget != null && !string.IsNullOrEmpty(mMethodName); } }
 
 	public bool Execute()
 	{
@@ -51,5 +48,4 @@ public class EventDelegate
 		if (list == null) return;
 		foreach (var d in list.ToArray()) d.Execute();
 	}
-	public static void Add(List<EventDelegate> list, Callback callback) { list.Add(new EventDelegate(callback)); }
 }

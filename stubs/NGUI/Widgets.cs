@@ -9,7 +9,6 @@ public class UIRect : MonoBehaviour
 	[SerializeField] protected float mAlpha = 1;
 	public virtual float alpha { get { return mAlpha; } set { mAlpha = value; } }
 	public Transform cachedTransform { get { return transform; } }
-	public GameObject cachedGameObject { get { return gameObject; } }
 	public Transform anchor { get; private set; }
 	public void SetAnchor(Transform t) { anchor = t; }
 	public void ParentHasChanged() { }
@@ -105,5 +104,4 @@ public static class NGUITools
 	}
 	public static T FindInParents<T>(GameObject go) where T : Component { return go.GetComponentInParent<T>(); }
 	public static int RandomRange(int min, int max) { return min == max ? min : Random.Range(min, max + 1); }
-	public static void SetActive(GameObject go, bool state) { go.SetActive(state); }
 }

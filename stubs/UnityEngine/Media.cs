@@ -123,7 +123,6 @@ namespace UnityEngine
 					pixels[(destY + y) * width + destX + x] = Color.black;
 		}
 		public void Apply() { }
-		public Color[] GetPixels() { return (Color[])pixels.Clone(); }
 		// One mip level down halves each side, each pixel the mean of the four above it.
 		public Color[] GetPixels(int miplevel)
 		{
@@ -149,7 +148,6 @@ namespace UnityEngine
 			return (Color[])p.Clone();
 		}
 		public void SetPixels(Color[] colors) { Array.Copy(colors, pixels, Math.Min(colors.Length, pixels.Length)); }
-		public Color GetPixel(int x, int y) { return pixels[y * width + x]; }
 
 		// RGBA bytes, top row first, as image files store them.
 		internal byte[] Bytes(int channels)
@@ -179,11 +177,9 @@ namespace UnityEngine
 	public class WebCamTexture : Texture
 	{
 		public static WebCamDevice[] devices { get { return new[] { new WebCamDevice { name = "Camera 0" } }; } }
-		public string deviceName { get; private set; }
 		public bool isPlaying { get; private set; }
 		public WebCamTexture(string deviceName, int requestedWidth, int requestedHeight)
 		{
-			this.deviceName = deviceName;
 			width = requestedWidth;
 			height = requestedHeight;
 		}

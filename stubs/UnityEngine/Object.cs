@@ -24,7 +24,6 @@ namespace UnityEngine
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
 		public override bool Equals(object o) { return o is Object u ? this == u : o == null && IsNull(this); }
 		public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
-		public int GetInstanceID() { return GetHashCode(); }
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
 		public static Object Instantiate(Object original) { return Prefabs.Instantiate(original, null, null); }
@@ -118,7 +117,7 @@ namespace UnityEngine
 		public T GetComponentInParent<T>() { return transform.GetComponentInParent<T>(); }
 		public bool CompareTag(string t) { return tag == t; }
 
-		public void SendMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+		public void SendMessage(string method, object value = null)
 		{
 			foreach (var c in components.ToArray())
 				if (c is MonoBehaviour) Messages.Send(c, method, value);
@@ -131,8 +130,6 @@ namespace UnityEngine
 		}
 		public static GameObject Find(string name) { return Host.objects.FirstOrDefault(g => g.name == name && g.activeInHierarchy); }
 	}
-
-	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
 	public class Component : Object
 	{
@@ -172,7 +169,6 @@ namespace UnityEngine
 			return default(T);
 		}
 		public bool CompareTag(string t) { return go.tag == t; }
-		public void SendMessage(string method, object value = null) { go.SendMessage(method, value); }
 
 		internal virtual bool IsEnabled { get { return true; } }
 
@@ -221,10 +217,7 @@ namespace UnityEngine
 		public static void print(object message) { Debug.Log(message); }
 	}
 
-	public class ScriptableObject : Object
-	{
-		public static T CreateInstance<T>() where T : ScriptableObject { return (T)Activator.CreateInstance(typeof(T), true); }
-	}
+	public class ScriptableObject : Object { }
 
 	// Finds and calls the messages Unity sends by name: private, protected or public, base classes included.
 	static class Messages

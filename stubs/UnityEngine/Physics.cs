@@ -12,9 +12,8 @@ namespace UnityEngine
 	{
 		public Vector3 velocity, angularVelocity;
 		public float mass = 1;
-		public bool isKinematic, useGravity;
+		public bool isKinematic;
 		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-		public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
 		public void MovePosition(Vector3 p) { transform.position = p; }
 		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
 		{

@@ -7,7 +7,7 @@ namespace UnityEngine
 {
 	public enum Space { World, Self }
 
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		Transform mParent;
 		internal readonly List<Transform> children = new List<Transform>();
@@ -38,7 +38,6 @@ namespace UnityEngine
 		public Transform root { get { return mParent == null ? this : mParent.root; } }
 		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int i) { return children[i]; }
-		public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 		public Transform Find(string n) { return children.FirstOrDefault(c => c.name == n); }
 
 		// This transform and all below it, depth first.
@@ -64,7 +63,6 @@ namespace UnityEngine
 			get { return mParent == null ? localScale : Vector3.Scale(mParent.lossyScale, localScale); }
 		}
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
 		public Vector3 up { get { return rotation * Vector3.up; } }
 		public Vector3 right { get { return rotation * Vector3.right; } }
