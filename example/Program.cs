@@ -14,6 +14,9 @@ static class Program
 
 	static void Main()
 	{
+		// The news feed comes from a loopback server, as the device would have it from the web.
+		var feed = new FeedServer("[{\"guid\": \"1\", \"pubDate\": \"2026-12-01 09:00:00\", \"description\": \"New: the Space Cruiser.\"}]");
+		Environment.SetEnvironmentVariable("GAME_HOSTS", "news.example=" + feed.Address);
 		Scenes.Register();
 		Host.LoadScene("Loader");
 		Host.RunUntil(() => Scenes.Find("UI Root/Loader/Start").activeSelf);
@@ -47,5 +50,6 @@ static class Program
 			Console.WriteLine("  {0,-16}{1}", label.name, label.text);
 		var medal = new[] { "Gold", "Silver", "Bronze", "No Medal" }.First(m => endMenu.transform.Find(m).gameObject.activeSelf);
 		Console.WriteLine("  {0,-16}{1}", "Medal", medal);
+		feed.Dispose();
 	}
 }

@@ -16,7 +16,11 @@ public abstract class GameTest : IDisposable
 	{
 		var path = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
 		Environment.SetEnvironmentVariable("GAME_DATA_PATH", path);
+		Environment.SetEnvironmentVariable("GAME_HOSTS", NoFeed);
 	}
+
+	// The news feed's host points at a closed loopback port unless a test starts a feed server.
+	protected const string NoFeed = "news.example=127.0.0.1:1";
 
 	protected static UserProgress Progress { get { return UserProgress.Instance; } }
 

@@ -116,4 +116,48 @@ public class FlightTests : LevelTest
 		Assert.True(Math.Abs(Ship.transform.position.x) > 100);
 		Assert.Equal(end.finalScore, LoadFile(SaveFile).FindSpaceScore(DifficultyLevel.Easy).Score);
 	}
+
+	[Theory]
+	[InlineData(100, "Silver", "SILVER MEDAL! +25,000", 25000, "no-hurt-e fast-e no-repulsor-e")]
+	[InlineData(60, "Bronze", "BRONZE MEDAL! +10,000", 10000, "no-hurt-e no-repulsor-e")]
+	public void SlowerWinsGetSilverOrBronzeAndTheFastChallengeOnlyWithinItsTime(float speed, string medal, string text, int completion, string challenges)
+	{
+		StartLevel(DifficultyLevel.Easy);
+		Ship.baseSpeed = speed;
+		Assert.True(Host.RunUntil(() => !Level.playing, 120, 1 / 30f));
+		Assert.Equal(text, Object.FindObjectOfType<EndPopup>().label.text);
+		Assert.True(Host.RunUntil(() => Object.FindObjectOfType<LevelEndMenu>() != null, 10));
+		Assert.True(Find("UI Root/End Menu/" + medal).activeSelf);
+		Assert.False(Find("UI Root/End Menu/Gold").activeSelf);
+		Assert.Equal(completion.ToString("N0"), Find<UILabel>("UI Root/End Menu/Completion").text);
+		Assert.Equal(challenges.Split(' '), Progress.achievedChallenges);
+	}
+
+	[Fact]
+	public void APerfectMediumFlightEarnsEveryMediumChallenge()
+	{
+		StartLevel(DifficultyLevel.Medium);
+		int cash = Progress.cash;
+		Host.Press(Find("UI Root/HUD/Boost"), true);
+		for (int i = 0; i < 20; i++)
+		{
+			Place("Super Coin");
+			Host.Run(0.5f);
+		}
+		Assert.True(Host.RunUntil(() => !Level.playing, 120, 1 / 30f));
+		Assert.Equal(new[] { "no-hurt-m", "fast-m", "no-repulsor-m", "coins-m", "perfect-m" }, Progress.achievedChallenges);
+		Assert.Equal(cash + 20 * 250 + 4 * 1000 + 2500, Progress.cash);
+	}
+
+	[Fact]
+	public void AHitAndTheRepulsorCostTheirHardChallengesAndThePerfectOne()
+	{
+		StartLevel(DifficultyLevel.Hard);
+		HitAsteroid();
+		Host.Tap(Hud("Ability").gameObject);
+		Host.Press(Find("UI Root/HUD/Boost"), true);
+		Assert.True(Host.RunUntil(() => !Level.playing, 120, 1 / 30f));
+		Assert.Equal(new[] { "fast-h" }, Progress.achievedChallenges);
+		Assert.Equal(2000, Progress.cash);
+	}
 }

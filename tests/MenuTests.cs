@@ -55,7 +55,7 @@ public class NewsTests : GameTest
 
 	public override void Dispose()
 	{
-		Environment.SetEnvironmentVariable("GAME_HOSTS", null);
+		Environment.SetEnvironmentVariable("GAME_HOSTS", NoFeed);
 		base.Dispose();
 	}
 
