@@ -34,6 +34,7 @@ public class MenuTests : GameTest
 		Host.PressKey(KeyCode.Escape);
 		Host.Step();
 		Assert.True(Host.Saw("Quit"));
+		Assert.True(Host.Saw("Analytics.StopSession"));
 	}
 }
 

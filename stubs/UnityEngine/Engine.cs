@@ -71,7 +71,12 @@ namespace UnityEngine
 		public static int targetFrameRate;
 		public static string persistentDataPath { get { return Host.DataPath; } }
 		public static void OpenURL(string url) { Host.Record("OpenURL: " + url); }
-		public static void Quit() { Host.Record("Quit"); }
+		public static void Quit()
+		{
+			Host.Record("Quit");
+			foreach (var b in Host.components.OfType<MonoBehaviour>().Where(b => b.gameObject.activeInHierarchy).ToArray())
+				Messages.Send(b, "OnApplicationQuit");
+		}
 		public static void LoadLevel(int index) { Host.pendingScene = Host.SceneName(index); }
 		public static void LoadLevel(string name) { Host.pendingScene = Host.SceneName(name); }
 		public static AsyncOperation LoadLevelAsync(string name)

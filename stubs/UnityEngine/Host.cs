@@ -120,8 +120,12 @@ namespace UnityEngine
 			RunCoroutines(false);
 			Call("LateUpdate");
 			RunCoroutines(true);
-			foreach (var o in destroyQueue.ToArray()) Prefabs.DestroyNow(o);
-			destroyQueue.Clear();
+			while (destroyQueue.Count > 0)
+			{
+				var batch = destroyQueue.ToArray();
+				destroyQueue.Clear();
+				foreach (var o in batch) Prefabs.DestroyNow(o);
+			}
 			// An async load climbs to 0.9, shows that for a frame at least, then activates when allowed.
 			if (pendingAsync != null && pendingAsync.progress >= 0.9f && pendingAsync.allowSceneActivation)
 			{
