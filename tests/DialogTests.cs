@@ -5,28 +5,12 @@ using Xunit;
 // J5 to J8: the dialogs loaded from Resources, reached from the "Main" scene.
 public class DialogTests : GameTest
 {
-	static void Tap(string path, float then = 1)
-	{
-		Host.Tap(Find("UI Root/" + path));
-		Host.Run(then);
-	}
-
 	static void ShowStartScreen()
 	{
 		SetStatic(typeof(StartScreen), "startShown", false);
 		Settings.Initialize();
 		LoadMain();
 		Host.Step();
-	}
-
-	// Holds the shape that the age gate asks for, as long as the gate wants.
-	static void HoldPromptedShape(float seconds = 3.1f)
-	{
-		var prompt = Find<UILabel>("UI Root/Age Gate/Prompt").text;
-		var shape = new[] { "Square", "Triangle", "Circle" }.Single(s => prompt.Contains(s.ToUpper()));
-		Host.Press(Find("UI Root/Age Gate/" + shape), true);
-		Host.Run(seconds);
-		Host.Press(Find("UI Root/Age Gate/" + shape), false);
 	}
 
 	[Fact]
@@ -109,7 +93,7 @@ public class DialogTests : GameTest
 		AgeGate.ShowDialog(() => runs++);
 		Host.Run(1);
 		var prompt = Find<UILabel>("UI Root/Age Gate/Prompt").text;
-		var others = new[] { "Square", "Triangle", "Circle" }.Where(s => !prompt.Contains(s.ToUpper())).ToArray();
+		var others = Shapes.Where(s => !prompt.Contains(s.ToUpper())).ToArray();
 
 		HoldPromptedShape(1);
 		Host.Run(3);

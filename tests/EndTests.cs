@@ -95,12 +95,8 @@ public class EndTests : LevelTest
 		Assert.False(Host.Saw("FB.Login"));
 		Assert.True(Host.Saw("FB.Feed"));
 
-		Host.Tap(Find("UI Root/End Menu/Buy Now"));
-		Host.Run(1);
-		var prompt = Find<UILabel>("UI Root/Age Gate/Prompt").text;
-		var shape = new[] { "Square", "Triangle", "Circle" }.Single(s => prompt.Contains(s.ToUpper()));
-		Host.Press(Find("UI Root/Age Gate/" + shape), true);
-		Host.Run(3.1f);
+		Tap("End Menu/Buy Now");
+		HoldPromptedShape();
 		Assert.True(Host.Saw("OpenURL: https://store.example"));
 
 		Host.Tap(Find("UI Root/End Menu/Play Again"));

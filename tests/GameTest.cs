@@ -57,6 +57,25 @@ public abstract class GameTest : IDisposable
 		return condition();
 	}
 
+	// A tap on a UI object below "UI Root", then time for what it shows.
+	protected static void Tap(string path, float then = 1)
+	{
+		Host.Tap(Find("UI Root/" + path));
+		Host.Run(then);
+	}
+
+	protected static readonly string[] Shapes = { "Square", "Triangle", "Circle" };
+
+	// Holds the shape that the age gate asks for, as long as the gate wants.
+	protected static void HoldPromptedShape(float seconds = 3.1f)
+	{
+		var prompt = Find<UILabel>("UI Root/Age Gate/Prompt").text;
+		var shape = Shapes.Single(s => prompt.Contains(s.ToUpper()));
+		Host.Press(Find("UI Root/Age Gate/" + shape), true);
+		Host.Run(seconds);
+		Host.Press(Find("UI Root/Age Gate/" + shape), false);
+	}
+
 	protected static void LoadMain()
 	{
 		Scenes.Register();

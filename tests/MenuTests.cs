@@ -99,12 +99,6 @@ public class NewsTests : GameTest
 
 public class ChooserTests : GameTest
 {
-	static void Tap(string path)
-	{
-		Host.Tap(Find("UI Root/" + path));
-		Host.Run(1);
-	}
-
 	static bool Enabled(string path) { return Find<UIButton>("UI Root/" + path).isEnabled; }
 
 	[Fact]

@@ -13,7 +13,7 @@ public class UIGrid : MonoBehaviour
 
 	public List<Transform> GetChildList()
 	{
-		return transform.children.Where(t => t.gameObject.activeSelf && !t.gameObject.destroyed).ToList();
+		return transform.children.Where(t => t.gameObject.activeSelf).ToList();
 	}
 	public int GetIndex(Transform t) { return GetChildList().IndexOf(t); }
 
@@ -37,7 +37,7 @@ public class UITable : MonoBehaviour
 	public void Reposition()
 	{
 		float y = 0;
-		foreach (var t in transform.children.Where(c => c.gameObject.activeSelf && !c.gameObject.destroyed))
+		foreach (var t in transform.children.Where(c => c.gameObject.activeSelf))
 		{
 			t.localPosition = new Vector3(0, y, 0);
 			var w = t.GetComponent<UIWidget>();
