@@ -87,6 +87,9 @@ public static partial class Scenes
 				var bonus = Node(name);
 				bonus.AddComponent<UILabel>();
 				bonus.AddComponent<BonusPopup>();
+				var rise = bonus.AddComponent<Animation>();
+				rise.playAutomatically = true;
+				rise.clip = new AnimationClip { name = "Rise", length = 1, events = new[] { new AnimationEvent { functionName = "DestroyMe", time = 1 } } };
 				return bonus;
 			case "End Popup":
 				var popup = Node(name);
@@ -104,7 +107,7 @@ public static partial class Scenes
 		var ship = go.AddComponent<AnimatorSpaceship>();
 		ship.baseSpeed = 100;
 		ship.acceleration = 50;
-		go.AddComponent<Animator>();
+		go.AddComponent<Animator>().runtimeAnimatorController = Resources.Load<RuntimeAnimatorController>("Spaceship Controller");
 		var controls = go.AddComponent<AnimatorSpaceshipControls>();
 		controls.maxX = 30;
 		controls.maxSideSpeed = 40;

@@ -50,8 +50,6 @@ public class EndTests : LevelTest
 		StartLevel(tutorial: true);
 		Assert.False(Level.playing);
 		var tutorial = Find<Animator>("UI Root/Tutorial");
-		var ship = Ship.GetComponent<Animator>();
-		ship.Play("Flying");
 
 		Assert.True(Host.RunUntil(() => tutorial.GetBool("Tilt Left"), 10));
 		Host.Tilt(new Vector3(-0.5f, 0, 0));
@@ -59,24 +57,16 @@ public class EndTests : LevelTest
 		Host.Tilt(new Vector3(0.5f, 0, 0));
 		Assert.True(Host.RunUntil(() => tutorial.GetBool("Show Swiping"), 5));
 		Host.Tilt(Vector3.zero);
-		// The host plays the ship's animations, as its animator controller does on each trigger.
-		foreach (var (cue, angle, trigger, state) in new[] { ("Swipe Left", 180f, "BarrelLeft", "BarrelRollL"),
-			("Swipe Right", 0f, "BarrelRight", "BarrelRollR"), ("Swipe Up", 90f, "PitchUp", "PitchUp"), ("Swipe Down", 270f, "PitchDown", "PitchDown") })
+		foreach (var (cue, angle) in new[] { ("Swipe Left", 180f), ("Swipe Right", 0f), ("Swipe Up", 90f), ("Swipe Down", 270f) })
 		{
 			Assert.True(Host.RunUntil(() => tutorial.GetBool(cue), 10), cue);
 			Host.Swipe(new Vector2(640, 360), angle);
-			Assert.True(ship.GetBool(trigger));
-			ship.Play(state);
-			Host.Run(0.5f);
-			ship.Play("Flying");
 		}
 		Assert.True(Host.RunUntil(() => tutorial.GetBool("Repulse"), 10));
 		Assert.False(Level.playing);
 		Host.Tap(Hud("Ability").gameObject);
 		Assert.True(Host.RunUntil(() => tutorial.GetBool("Boost"), 5));
 		Host.Press(Find("UI Root/HUD/Boost"), true);
-		Assert.True(ship.GetBool("Boost"));
-		ship.Play("Thrusters On", 1);
 		Assert.True(Host.RunUntil(() => Level.playing, 10));
 		Assert.False(Settings.ShowTutorial);
 	}

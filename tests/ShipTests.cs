@@ -54,20 +54,23 @@ public class ShipTests : LevelTest
 		Host.Run(0.5f);
 		Assert.Equal(10, Ship.transform.position.x, 0);
 
+		// The ship's controller rolls or pitches it on a swipe while flying, then flies on.
 		var animator = Ship.GetComponent<Animator>();
 		var center = new Vector2(640, 360);
-		Host.Swipe(center, 180);
-		Assert.False(animator.GetBool("BarrelLeft"));
-		animator.Play("Flying");
-		foreach (var (angle, trigger) in new[] { (180f, "BarrelLeft"), (0f, "BarrelRight"), (90f, "PitchUp"), (270f, "PitchDown"), (355f, "BarrelRight") })
+		Func<string, bool> state = name => animator.GetCurrentAnimatorStateInfo(0).IsName(name);
+		foreach (var (angle, move) in new[] { (180f, "BarrelRollL"), (0f, "BarrelRollR"), (90f, "PitchUp"), (270f, "PitchDown"), (355f, "BarrelRollR") })
 		{
-			animator.ResetTrigger(trigger);
+			Assert.True(state("Flying"));
 			Host.Swipe(center, angle);
-			Assert.True(animator.GetBool(trigger), trigger + " at " + angle);
+			Host.Step();
+			Assert.True(state(move), move + " at " + angle);
+			Host.Swipe(center, 90);
+			Host.Run(1.1f);
+			Assert.True(state("Flying"));
 		}
-		animator.ResetTrigger("PitchUp");
 		Host.Swipe(center, 135);
-		Assert.False(animator.GetBool("PitchUp"));
+		Host.Step();
+		Assert.True(state("Flying"));
 	}
 
 	[Fact]
@@ -193,14 +196,16 @@ public class ShipTests : LevelTest
 	}
 
 	[Fact]
-	public void PassingCloseToAnAsteroidGivesBonusPoints()
+	public void PassingCloseToAnAsteroidGivesBonusPointsWithAPopupThatGoesWhenItsClipEnds()
 	{
 		StartLevel(DifficultyLevel.Noob);
 		Place("Asteroid", 6);
 		Assert.True(Host.RunUntil(() => Level.CloseScore > 0, 3));
 		Assert.Equal(1000, Level.CloseScore);
-		Assert.Equal("1000", Find("UI Root/HUD/Bonus Points").GetComponentInChildren<UILabel>().text);
+		var popups = Find("UI Root/HUD/Bonus Points").transform;
+		Assert.Equal("1000", popups.GetComponentInChildren<UILabel>().text);
 		Assert.Equal(5, Ship.Health);
+		Assert.True(Host.RunUntil(() => popups.childCount == 0, 1.5f));
 	}
 
 	[Fact]

@@ -118,6 +118,9 @@ namespace UnityEngine
 			}
 			Call("Update");
 			RunCoroutines(false);
+			// Animators follow their controllers, and playing clips send the events they pass.
+			foreach (var a in Live<Animator>()) a.Follow();
+			foreach (var a in Live<Animation>()) a.SendEvents();
 			Call("LateUpdate");
 			RunCoroutines(true);
 			while (destroyQueue.Count > 0)

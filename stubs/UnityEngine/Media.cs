@@ -187,20 +187,31 @@ namespace UnityEngine
 		public void Stop() { isPlaying = false; }
 	}
 
-	public class AnimationClip : Object { public float length = 0.5f; }
+	public class AnimationEvent { public string functionName; public float time; }
 
-	// Plays named clips in time: a clip is playing until its length has passed.
+	public class AnimationClip : Object
+	{
+		public float length = 0.5f;
+		public AnimationEvent[] events = new AnimationEvent[0];
+	}
+
+	// Plays named clips in time: a clip is playing until its length has passed, and sends each of
+	// its events to its object when it passes the event's time.
 	public class Animation : Behaviour
 	{
 		public AnimationClip clip;
 		public AnimationClip[] clips = new AnimationClip[0];
+		// Off unless the object sets it, so that only such clips play as the object is enabled.
+		public bool playAutomatically;
 		internal string playing;
 		internal float startTime;
+		float sent;
 		public bool isPlaying { get { return playing != null && Time.realtimeSinceStartup - startTime < Length(playing); } }
 		public bool IsPlaying(string name) { return playing == name && isPlaying; }
+		AnimationClip Clip(string name) { return clips.Concat(new[] { clip }).FirstOrDefault(x => x != null && x.name == name); }
 		float Length(string name)
 		{
-			var c = clips.Concat(new[] { clip }).FirstOrDefault(x => x != null && x.name == name);
+			var c = Clip(name);
 			return c == null ? 0 : c.length;
 		}
 		public bool Play() { return clip != null && Play(clip.name); }
@@ -208,10 +219,22 @@ namespace UnityEngine
 		{
 			playing = name;
 			startTime = Time.realtimeSinceStartup;
+			sent = -1;
 			return true;
 		}
 		public void Stop() { playing = null; }
 		public void Sample() { }
+		protected void OnEnable() { if (playAutomatically) Play(); }
+
+		internal void SendEvents()
+		{
+			var c = playing == null ? null : Clip(playing);
+			if (c == null) return;
+			float t = Mathf.Min(Time.realtimeSinceStartup - startTime, c.length);
+			foreach (var e in c.events)
+				if (e.time > sent && e.time <= t) gameObject.SendMessage(e.functionName);
+			sent = t;
+		}
 	}
 
 	public struct AnimatorStateInfo
@@ -220,22 +243,54 @@ namespace UnityEngine
 		public bool IsName(string n) { return name == n; }
 	}
 
-	// Keeps parameters; the state of each layer is the one last set by Play.
+	// An animator controller, as data: each layer's states, the first its start, and their transitions.
+	public class RuntimeAnimatorController : Object
+	{
+		public Layer[] layers = new Layer[0];
+		public class Layer { public State[] states = new State[0]; }
+		public class State { public string name; public float length; public Transition[] transitions = new Transition[0]; }
+		// Taken when its trigger is set, when its bool has the wanted value, or, with neither, when the state's time is up.
+		public class Transition { public string to, trigger, condition; public bool value; }
+	}
+
+	// Keeps parameters; the state of each layer is the one last set by Play, or that its controller led to.
 	public class Animator : Behaviour
 	{
+		public RuntimeAnimatorController runtimeAnimatorController;
 		readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
 		readonly Dictionary<string, float> floats = new Dictionary<string, float>();
 		readonly Dictionary<int, string> states = new Dictionary<int, string>();
+		readonly Dictionary<int, float> entered = new Dictionary<int, float>();
 		public void SetBool(string name, bool value) { bools[name] = value; }
 		public bool GetBool(string name) { return bools.TryGetValue(name, out var v) && v; }
 		public void SetTrigger(string name) { bools[name] = true; }
 		public void ResetTrigger(string name) { bools[name] = false; }
 		public void SetFloat(string name, float value) { floats[name] = value; }
 		public float GetFloat(string name) { return floats.TryGetValue(name, out var v) ? v : 0; }
-		public void Play(string state, int layer = -1) { states[Math.Max(layer, 0)] = state; }
+		public void Play(string state, int layer = -1)
+		{
+			states[Math.Max(layer, 0)] = state;
+			entered[Math.Max(layer, 0)] = Time.time;
+		}
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer)
 		{
 			return new AnimatorStateInfo { name = states.TryGetValue(layer, out var s) ? s : null };
+		}
+
+		// Each frame, each layer of the controller takes the first transition whose condition holds.
+		internal void Follow()
+		{
+			var layers = runtimeAnimatorController == null ? new RuntimeAnimatorController.Layer[0] : runtimeAnimatorController.layers;
+			for (int i = 0; i < layers.Length; i++)
+			{
+				if (!states.ContainsKey(i)) Play(layers[i].states[0].name, i);
+				var state = layers[i].states.FirstOrDefault(s => s.name == states[i]);
+				var next = state?.transitions.FirstOrDefault(t => t.trigger != null ? GetBool(t.trigger)
+					: t.condition != null ? GetBool(t.condition) == t.value : Time.time - entered[i] >= state.length);
+				if (next == null) continue;
+				if (next.trigger != null) ResetTrigger(next.trigger);
+				Play(next.to, i);
+			}
 		}
 		public bool IsInTransition(int layer) { return false; }
 	}
