@@ -45,10 +45,15 @@ public class DialogTests : GameTest
 	{
 		ShowStartScreen();
 		Settings.ShowShopHelp = true;
-		Progress.cash = 2500;
+		Progress.cash = 3000;
 		Tap("Start/Shop");
 		Assert.True(Find("UI Root/Shop/Splash").activeSelf);
-		Assert.Equal("2500", Find<UILabel>("UI Root/Shop/Cash").text);
+		Assert.Equal("3000", Find<UILabel>("UI Root/Shop/Cash").text);
+		// The shop opens on its ticked listing, ready to buy.
+		Assert.Equal("Take 2 seconds off your time.", Find<UILabel>("UI Root/Shop/Description").text);
+		Assert.Equal("500", Find<UILabel>("UI Root/Shop/Cost").text);
+		Tap("Shop/Buy");
+		Assert.Equal(2500, Progress.cash);
 
 		Tap("Shop/List/Grid/armor");
 		Assert.Equal("Start with an extra life.", Find<UILabel>("UI Root/Shop/Description").text);
@@ -59,7 +64,7 @@ public class DialogTests : GameTest
 		Assert.Equal("500", Find<UILabel>("UI Root/Shop/Cash").text);
 		Assert.Equal("-1000", Find<UILabel>("UI Root/Shop/Delta").text);
 		Assert.Equal("2", Find<UILabel>("UI Root/Shop/List/Grid/armor/Count").text);
-		Assert.Equal(new[] { "armor", "armor" }, LoadFile(SaveFile).inventory);
+		Assert.Equal(new[] { "time", "armor", "armor" }, LoadFile(SaveFile).inventory);
 
 		Tap("Shop/Buy");
 		Assert.Equal(500, Progress.cash);

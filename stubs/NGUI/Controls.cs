@@ -56,6 +56,9 @@ public class UIToggle : MonoBehaviour
 		current = previous;
 	}
 
+	// A toggle that starts on runs its onChange, as NGUI's does.
+	protected void Start() { if (mValue) Changed(); }
+
 	protected void OnClick() { if (enabled) value = !value; }
 }
 
