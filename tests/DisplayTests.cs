@@ -182,13 +182,20 @@ public class DisplayTests : LevelTest
 		respawn.transform.position = Ship.transform.position;
 		Host.Step();
 		Assert.Equal(new Vector3(0, 0, -10), Ship.transform.position);
+		Object.Destroy(respawn);
 
 		var finish = Scenes.Node("Finish");
 		finish.AddComponent<BoxCollider>().isTrigger = true;
 		finish.AddComponent<Finish>();
-		finish.transform.position = Ship.transform.position;
-		Host.Step();
-		Assert.False(Level.playing);
-		Assert.NotNull(Object.FindObjectOfType<EndPopup>());
+		finish.transform.position = Ship.transform.position + new Vector3(0, 0, 30);
+		Level.AddObject(finish.transform);
+		Assert.True(Host.RunUntil(() => !Level.playing, 3));
+		Host.Run(6);
+		var menus = Object.FindObjectsOfType(typeof(LevelEndMenu));
+		Assert.Single(menus);
+		Assert.Single(Object.FindObjectsOfType(typeof(EndPopup)));
+		var end = (LevelEndMenu)menus[0];
+		Assert.InRange(end.finalScore - (end.distance + end.boost + end.closeCalls + end.multiplier + end.armor + end.completion), 0, 5);
+		Assert.Equal(end.finalScore, Progress.FindSpaceScore(DifficultyLevel.Noob).Score);
 	}
 }

@@ -83,12 +83,18 @@ public class MediaTests : GameTest
 
 		notification.ShowNotification("First");
 		notification.ShowNotification("Second");
+		notification.ShowNotification("Third");
 		Host.Run(0.6f);
 		Assert.Equal("First", label.text);
 		Assert.Equal(1, panel.alpha);
-		notification.HideNotification();
-		Host.Run(0.6f);
-		Assert.Equal("Second", label.text);
+		foreach (var next in new[] { "Second", "Third" })
+		{
+			notification.HideNotification();
+			Host.Run(1.1f);
+			Assert.Equal(next, label.text);
+			Assert.Equal(1, panel.alpha);
+			Assert.True(panel.enabled);
+		}
 		notification.HideNotification();
 		Host.Run(0.6f);
 		Assert.Equal(0, panel.alpha);
@@ -96,7 +102,7 @@ public class MediaTests : GameTest
 
 		notification.ShowNotification("Timed", 2, 1);
 		Host.Run(0.9f);
-		Assert.Equal("Second", label.text);
+		Assert.Equal("Third", label.text);
 		Host.Run(0.7f);
 		notification.ShowNotification("Ignored", 2, 0);
 		Host.Step();

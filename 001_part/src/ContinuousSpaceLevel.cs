@@ -189,6 +189,7 @@ public class ContinuousSpaceLevel : LevelController {
 	}
 
 	public override void Win() {
+		if (!playing) return;
 		spaceMenu.Deactivate();
 		StopPlaying();
 		

@@ -113,9 +113,9 @@ public class Notification : MonoBehaviour {
 			ShowNotification(stackMessages[0]);
 			stackMessages.RemoveAt(0);
 			
+		} else {
+			panel.enabled = false;
 		}
-		
-		panel.enabled = false;
 	}
 	
 	public void ShowNotification (string message) {
