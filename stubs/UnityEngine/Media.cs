@@ -1,5 +1,6 @@
 // Stand-in for Unity's rendering, sound and animation parts. Nothing is drawn or played:
-// each part keeps its values, the screen reads back as black, animations keep their state.
+// each part keeps its values, the screen reads back as black, clips keep time and send their events,
+// and animators follow their controllers.
 using System;
 using System.Collections.Generic;
 using System.Linq;
