@@ -281,7 +281,8 @@ namespace UnityEngine
 		// Each frame, each layer of the controller takes the first transition whose condition holds.
 		internal void Follow()
 		{
-			var layers = runtimeAnimatorController == null ? new RuntimeAnimatorController.Layer[0] : runtimeAnimatorController.layers;
+			if (runtimeAnimatorController == null) return;
+			var layers = runtimeAnimatorController.layers;
 			for (int i = 0; i < layers.Length; i++)
 			{
 				if (!states.ContainsKey(i)) Play(layers[i].states[0].name, i);
