@@ -102,6 +102,9 @@ public class DisplayTests : LevelTest
 
 		SystemInfo.supportsGyroscope = true;
 		Input.gyro.attitude = Quaternion.Euler(0, 30, 0);
+		var gyroFacing = Scenes.Node("Gyro Facing Camera").AddComponent<CameraFacingController>();
+		Host.Step();
+		Assert.Equal(Quaternion.Euler(0, 30, 0) * Vector3.forward, gyroFacing.transform.forward);
 		var gyro = Scenes.Node("Gyro Camera").AddComponent<Gyro>();
 		Host.Step();
 		Assert.True(Input.gyro.enabled);

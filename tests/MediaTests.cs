@@ -63,6 +63,9 @@ public class MediaTests : GameTest
 			Assert.True(watermark.enabled);
 		}
 		Assert.Equal(3, shots);
+		screenshot.SaveImageToDisk(false);
+		Host.Run(1);
+		Assert.False(Find<UIPanelAddon>("UI Root/Activity").enabled);
 		Assert.False(Find<UIPanelAddon>("UI Root/Flash").enabled);
 		var shot = screenshot.screenshot;
 		screenshot.DiscardImage();

@@ -156,14 +156,20 @@ public class ShipTests : LevelTest
 
 		Place("Extra Life");
 		Assert.True(Host.RunUntil(() => Ship.Health == 6, 2));
-		Place("Shield");
-		Assert.True(Host.RunUntil(() => Ship.Shield.Charges == 1, 2));
+		foreach (var charges in new[] { 1, 2 })
+		{
+			Place("Shield");
+			Assert.True(Host.RunUntil(() => Ship.Shield.Charges == charges, 2));
+		}
 		Assert.True(Ship.Shield.gameObject.activeSelf);
-		var asteroid = Place("Asteroid");
-		Assert.True(Host.RunUntil(() => !asteroid.activeSelf, 2));
-		Host.Run(0.5f);
-		Assert.Equal(6, Ship.Health);
-		Assert.Equal(0, Ship.Shield.Charges);
+		foreach (var charges in new[] { 1, 0 })
+		{
+			var asteroid = Place("Asteroid");
+			Assert.True(Host.RunUntil(() => !asteroid.activeSelf, 2));
+			Host.Run(0.5f);
+			Assert.Equal(6, Ship.Health);
+			Assert.Equal(charges, Ship.Shield.Charges);
+		}
 		Assert.False(Ship.Shield.gameObject.activeSelf);
 
 		Host.Press(Find("UI Root/HUD/Boost"), true);

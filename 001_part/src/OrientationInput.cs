@@ -11,6 +11,7 @@ public class OrientationInput : MonoBehaviour
 	{
 		useGyroscope = SystemInfo.supportsGyroscope;
 		gyroscope = Input.gyro;
+		gyroscope.enabled = useGyroscope;
 	}
 	
 	public Vector3 Down

@@ -106,7 +106,7 @@ public class Screenshot : MonoBehaviour
 		
 		yield return new WaitForSeconds(CameraFlash.flashSpeed+0.1f);
 		
-		rawScreen = new Texture2D (Screen.width, Screen.height, TextureFormat.RGB24, false);
+		rawScreen = new Texture2D (Screen.width, Screen.height, TextureFormat.RGB24, true);
 		yield return new WaitForEndOfFrame();
 		
 		switch (param.quality) {
@@ -202,8 +202,8 @@ public class Screenshot : MonoBehaviour
 				yield return new WaitForSeconds(0.5f);
 				File.WriteAllBytes(screenshotPath, bytes);
 				Destroy (rawScreen);
-				Activity.Instance.Hide();
 			}
+			Activity.Instance.Hide();
 		}
 		
 		Resources.UnloadUnusedAssets();

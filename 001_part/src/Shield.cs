@@ -37,14 +37,14 @@ public class Shield : MonoBehaviour
     {
         health.HealthChanged += delta =>
                                 {
-                                    // set max charges to the current health, with a minimum of 1
-                                    if (health.HealthValue > 1)
+                                    // raise max charges to the current health, with a minimum of 1
+                                    if (health.HealthValue > maxCharges)
                                     {
                                         maxCharges = health.HealthValue;
                                     }
                                     else
                                     {
-                                        maxCharges = 1;
+                                        maxCharges = Mathf.Max (maxCharges, 1);
                                     }
                                     
                                     gameObject.SetActive (true);

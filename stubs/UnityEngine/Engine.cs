@@ -25,12 +25,15 @@ namespace UnityEngine
 
 	public enum KeyCode { None, Escape, Q, Space, Return }
 
+	// Reads nothing (zero gravity, identity attitude) until it is enabled.
 	public class Gyroscope
 	{
+		Vector3 _gravity;
+		Quaternion _attitude = Quaternion.identity;
 		public bool enabled;
 		public float updateInterval;
-		public Vector3 gravity;
-		public Quaternion attitude = Quaternion.identity;
+		public Vector3 gravity { get { return enabled ? _gravity : Vector3.zero; } set { _gravity = value; } }
+		public Quaternion attitude { get { return enabled ? _attitude : Quaternion.identity; } set { _attitude = value; } }
 	}
 
 	public static class Input

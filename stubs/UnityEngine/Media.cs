@@ -107,6 +107,7 @@ namespace UnityEngine
 	public class Texture2D : Texture
 	{
 		Color[] pixels;
+		readonly bool mipmap;
 		public TextureFormat format { get; private set; }
 		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap)
@@ -114,6 +115,7 @@ namespace UnityEngine
 			this.width = width;
 			this.height = height;
 			this.format = format;
+			this.mipmap = mipmap;
 			pixels = new Color[width * height];
 		}
 		// The screen reads back as black.
@@ -125,8 +127,10 @@ namespace UnityEngine
 		}
 		public void Apply() { }
 		// One mip level down halves each side, each pixel the mean of the four above it.
+		// A texture made without mipmaps has level 0 alone.
 		public Color[] GetPixels(int miplevel)
 		{
+			if (miplevel > 0 && !mipmap) throw new ArgumentException("The texture has no mip level " + miplevel);
 			Color[] p = pixels;
 			int w = width, h = height;
 			for (int level = 0; level < miplevel; level++)
