@@ -12,6 +12,7 @@ public class GatedLinks : MonoBehaviour
 	protected void OnClick()
 	{
 		string url=label.GetUrlAtPosition(UICamera.lastWorldPosition);
+		if(string.IsNullOrEmpty(url)) return;
 		AgeGate.ShowDialog(()=>
 		{
 			Application.OpenURL(url);

@@ -94,7 +94,7 @@ public class LandingMenu : Menu
 			List<FeedData> feedDatas=new List<FeedData>();
 			foreach(Hashtable item in list)
 			{
-				feedDatas.Add(new FeedData{guid=item["guid"].ToString(),pubDate=System.DateTime.Parse(item["pubDate"].ToString()),description=item["description"].ToString()});
+				feedDatas.Add(new FeedData{guid=item["guid"].ToString(),pubDate=System.DateTime.Parse(item["pubDate"].ToString(),null,System.Globalization.DateTimeStyles.AdjustToUniversal),description=item["description"].ToString()});
 			}
 			feedDatas.Sort();
 			feedDatas.Reverse();

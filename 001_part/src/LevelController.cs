@@ -30,9 +30,9 @@ public abstract class LevelController : MonoBehaviour {
       if (playing) {
         var prevCash = UserProgress.Instance.cash;
         UserProgress.Instance.cash = Mathf.Max(value, 0);
-        if (prevCash != value) {
+        if (prevCash != UserProgress.Instance.cash) {
           BackgroundTask.FromTask(UserProgress.Instance.Save);
-          menu.Cash = value;
+          menu.Cash = UserProgress.Instance.cash;
         }
       }
     }

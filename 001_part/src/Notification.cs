@@ -74,6 +74,10 @@ public class Notification : MonoBehaviour {
 		
 		yield return new WaitForSeconds(param.delay);
 		
+		if (isNotifying) {
+			yield break;
+		}
+		
 		panel.enabled = true;
 		
 		iTween.ValueTo(gameObject, iTween.Hash(
