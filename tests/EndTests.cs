@@ -28,15 +28,13 @@ public class EndTests : LevelTest
 		Assert.Equal(SleepTimeout.SystemSetting, Screen.sleepTimeout);
 		Assert.False(Hud("Ability").isEnabled);
 
-		Host.Tap(Find("UI Root/Pause Panel/Resume"));
-		Host.Run(1);
+		Tap("Pause Panel/Resume");
 		Assert.Equal(1, Time.timeScale);
 		Assert.True(Level.Distance > distance);
 		Assert.Equal(SleepTimeout.NeverSleep, Screen.sleepTimeout);
 
 		Host.Tap(Hud("Pause").gameObject);
-		Host.Tap(Find("UI Root/Pause Panel/Main Menu"));
-		Host.Run(1);
+		Tap("Pause Panel/Main Menu");
 		Assert.Equal("Are you sure your want to go to the main menu?", Find<UILabel>("UI Root/Confirmation/Label").text);
 		Host.Tap(Find("UI Root/Confirmation/Continue"));
 		Host.Step();

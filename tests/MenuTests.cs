@@ -15,8 +15,7 @@ public class MenuTests : GameTest
 		Assert.True(Find<UIButton>("UI Root/Start/Start").isEnabled);
 		Assert.False(Find("UI Root/Landing").activeSelf);
 
-		Host.Tap(Find("UI Root/Start/Start"));
-		Host.Run(1);
+		Tap("Start/Start");
 		Assert.True(Find("UI Root/Landing").activeSelf);
 		Assert.False(Find("UI Root/Start").activeSelf);
 
