@@ -4,7 +4,7 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 
-// J28: the helpers in 002_part.
+// J28: the helpers.
 public class HelperTests : GameTest
 {
 	[Fact]
