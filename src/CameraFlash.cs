@@ -45,8 +45,8 @@ public class CameraFlash : MonoBehaviour {
 			            "time", 0.01f,
 						"easetype", iTween.EaseType.linear,
 			            "onupdate", 
-			            new System.Action<object>((object newVal1) => {
-							panel.alpha = (float)newVal1;
+			            new System.Action<object>((object newVal) => {
+							panel.alpha = (float)newVal;
 						}),
 			            "oncomplete",
 			            new System.Action<object>((object newXVal) => {

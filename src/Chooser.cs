@@ -26,7 +26,7 @@ public abstract class Chooser : MonoBehaviour
 	
 	protected virtual void OnEnable()
 	{
-		StartCoroutine(ToggleItems());
+		StartCoroutine(RecenterNextFrame());
 	}
 	
 	public void GoToPageLeft()
@@ -60,7 +60,7 @@ public abstract class Chooser : MonoBehaviour
 		UpdateChoice(centeredObject);
 	}
 	
-	private IEnumerator ToggleItems()
+	private IEnumerator RecenterNextFrame()
 	{
 		yield return null;
 		centerOnChild.Recenter();

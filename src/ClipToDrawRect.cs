@@ -14,11 +14,11 @@ public class ClipToDrawRect : MonoBehaviour {
 
   protected void Update() {
     var drawRegion = parent.drawRegion;
-    var vc = drawRegion.z - drawRegion.x;
-    var hc = drawRegion.w - drawRegion.y;
+    var widthFraction = drawRegion.z - drawRegion.x;
+    var heightFraction = drawRegion.w - drawRegion.y;
 
     var s = new Vector2(parent.width, parent.height);
-    var r = new Vector2(s.x * vc, s.y * hc);
+    var r = new Vector2(s.x * widthFraction, s.y * heightFraction);
     var o = (r - s) / 2;
 
     var region = new Vector4(o.x, o.y, r.x, r.y);

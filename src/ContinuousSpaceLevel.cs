@@ -225,8 +225,8 @@ public class ContinuousSpaceLevel : LevelController {
 		}
 		endMenu.medal = medal;
 		endMenu.multiplier = Mathf.FloorToInt(MultiplierPoints);
-		var endPopupGO = (NGUITools.AddChild(UIRoot.list[0].gameObject, endPopup)).GetComponentInChildren<EndPopup>();
-		endPopupGO.text = text;
+		var popup = (NGUITools.AddChild(UIRoot.list[0].gameObject, endPopup)).GetComponentInChildren<EndPopup>();
+		popup.text = text;
 		endMenu.finalScore = Mathf.FloorToInt(Score);
 		SaveEndResults();
 		int prevCash = Cash;

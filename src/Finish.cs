@@ -3,8 +3,8 @@ using UnityEngine;
 public class Finish : MonoBehaviour {
 
   protected void OnTriggerEnter(Collider other) {
-    var otherRigitbody = other.attachedRigidbody;
-    if (otherRigitbody && otherRigitbody.CompareTag("Player")) {
+    var otherRigidbody = other.attachedRigidbody;
+    if (otherRigidbody && otherRigidbody.CompareTag("Player")) {
       GameObject.FindWithTag("GameController").GetComponent<LevelController>().Win();
     }
   }

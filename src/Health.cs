@@ -10,16 +10,16 @@ public class Health : MonoBehaviour {
   public int HealthValue {
     get { return health; }
     set {
-      var prevHealth = Mathf.Max(value, 0);
+      var newHealth = Mathf.Max(value, 0);
 
-      var diff = prevHealth - health;
+      var diff = newHealth - health;
 
       if (diff != 0) {
-        health = prevHealth;
+        health = newHealth;
 
         if (HealthChanged != null) HealthChanged(diff);
 
-        if (prevHealth == 0 && Died != null) Died();
+        if (newHealth == 0 && Died != null) Died();
       }
     }
   }

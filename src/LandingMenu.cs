@@ -74,15 +74,15 @@ public class LandingMenu : Menu
 	
 	private IEnumerator DownloadFeed()
 	{
-		WWW downoad=new WWW(FEED_URL);
-		yield return downoad;
-		if(!string.IsNullOrEmpty(downoad.error))
+		WWW download=new WWW(FEED_URL);
+		yield return download;
+		if(!string.IsNullOrEmpty(download.error))
 		{
 			defaultLabel.text="There was an error downloading updates.";
-			Debug.LogError(downoad.error);
+			Debug.LogError(download.error);
 			yield break;
 		}
-		string body=downoad.text;
+		string body=download.text;
 		ArrayList list=MiniJsonExtensions.arrayListFromJson(body);
 		for(int i=feedItems.Length-1;i>=0;i--)
 		{

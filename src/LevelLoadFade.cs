@@ -33,8 +33,8 @@ public class LevelLoadFade : MonoBehaviour {
 	{
 		DontDestroyOnLoad(gameObject);
 		
-		foreach (GameObject gO in FindParents()) {
-			DontDestroyOnLoad(gO);
+		foreach (GameObject parent in FindParents()) {
+			DontDestroyOnLoad(parent);
 		}
 		
 		panel.enabled = true;
@@ -50,9 +50,9 @@ public class LevelLoadFade : MonoBehaviour {
 			"oncomplete",
 			new System.Action<object>((object blank) => {
 				// Destroy any other panels that exist, since we do not want to preserve them.
-				foreach (UIPanelAddon UIPanelAddons in gameObject.transform.parent.GetComponentsInChildren<UIPanelAddon>()) {
-					if (!UIPanelAddons.Equals(panel)) {
-						Destroy (UIPanelAddons.gameObject);
+				foreach (UIPanelAddon otherPanel in gameObject.transform.parent.GetComponentsInChildren<UIPanelAddon>()) {
+					if (!otherPanel.Equals(panel)) {
+						Destroy (otherPanel.gameObject);
 					}
 				}
 				
@@ -70,8 +70,8 @@ public class LevelLoadFade : MonoBehaviour {
 		            "oncomplete", 
 		            new System.Action<object>((object b) => {
 				
-						GameObject[] g = FindParents().ToArray();
-						Destroy (g[g.Length-1].gameObject);
+						GameObject[] parents = FindParents().ToArray();
+						Destroy (parents[parents.Length-1].gameObject);
 					})));
 			})));
 

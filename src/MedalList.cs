@@ -7,8 +7,8 @@ public class MedalList : MonoBehaviour {
 	public UILabel goldTimeLabel;
 	protected void OnEnable()
 	{
-		DifficultySetting metadata=DifficultySettings.Instance.settings.Where(ds=>ds.level==Session.proposed.difficulty).Single();
-		DifficultySetting.VehicleTimes vehicleTimeLimits=metadata.times.Where(vt=>vt.vehicle==Session.proposed.vehicle).Single();
+		DifficultySetting setting=DifficultySettings.Instance.settings.Where(ds=>ds.level==Session.proposed.difficulty).Single();
+		DifficultySetting.VehicleTimes vehicleTimeLimits=setting.times.Where(vt=>vt.vehicle==Session.proposed.vehicle).Single();
 		UpdateMedalTime(vehicleTimeLimits.bronzeTimeLimit,bronzeTimeLabel);
 		UpdateMedalTime(vehicleTimeLimits.silverTimeLimit,silverTimeLabel);
 		UpdateMedalTime(vehicleTimeLimits.goldTimeLimit,goldTimeLabel);

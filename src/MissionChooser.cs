@@ -42,14 +42,14 @@ public class MissionChooser : Chooser
 					cameraWidth=1280;
 					cameraHeight=720;
 					#elif UNITY_ANDROID&&!UNITY_EDITOR
-					AndroidJavaClass unityPlayer=null;
-					AndroidJavaObject currentActivity=null;
+					AndroidJavaClass cameraClass=null;
+					AndroidJavaObject cameraObject=null;
 					AndroidJavaObject parameters=null;
 					AndroidJavaObject preferredSize=null;
 					try{
-						unityPlayer=new AndroidJavaClass("android.hardware.Camera");
-						currentActivity=unityPlayer.CallStatic<AndroidJavaObject>("open",0);
-						parameters=currentActivity.Call<AndroidJavaObject>("getParameters");
+						cameraClass=new AndroidJavaClass("android.hardware.Camera");
+						cameraObject=cameraClass.CallStatic<AndroidJavaObject>("open",0);
+						parameters=cameraObject.Call<AndroidJavaObject>("getParameters");
 						preferredSize=parameters.Call<AndroidJavaObject>("getPreferredPreviewSizeForVideo");
 						cameraWidth=preferredSize.Get<int>("width");
 						cameraHeight=preferredSize.Get<int>("height");
@@ -65,14 +65,14 @@ public class MissionChooser : Chooser
 						{
 							parameters.Dispose();
 						}
-						if(currentActivity!=null)
+						if(cameraObject!=null)
 						{
-							currentActivity.Call("release");
-							currentActivity.Dispose();
+							cameraObject.Call("release");
+							cameraObject.Dispose();
 						}
-						if(unityPlayer!=null)
+						if(cameraClass!=null)
 						{
-							unityPlayer.Dispose();
+							cameraClass.Dispose();
 						}
 					}
 					#endif			

@@ -9,21 +9,21 @@ public class StartBackgroundCamera : MonoBehaviour
 		int width = 1280;
 		int height = 720;
 		
-		AndroidJavaClass aclClass = null;
-		AndroidJavaObject aclObject = null;
-		AndroidJavaObject aclParameters = null;
-		AndroidJavaObject aclSize = null;
+		AndroidJavaClass cameraClass = null;
+		AndroidJavaObject cameraObject = null;
+		AndroidJavaObject parameters = null;
+		AndroidJavaObject preferredSize = null;
 		try
 		{
 			// Asks the Android camera for its preferred video preview size. Any failure, including
 			// off Android, falls back to 640x480.
-			aclClass = new AndroidJavaClass("android.hardware.Camera");
-			aclObject = aclClass.CallStatic<AndroidJavaObject>("open", 0);
-			aclParameters = aclObject.Call<AndroidJavaObject>("getParameters");
-			aclSize = aclParameters.Call<AndroidJavaObject>("getPreferredPreviewSizeForVideo");
+			cameraClass = new AndroidJavaClass("android.hardware.Camera");
+			cameraObject = cameraClass.CallStatic<AndroidJavaObject>("open", 0);
+			parameters = cameraObject.Call<AndroidJavaObject>("getParameters");
+			preferredSize = parameters.Call<AndroidJavaObject>("getPreferredPreviewSizeForVideo");
 			
-			width = aclSize.Get<int>("width");
-			height = aclSize.Get<int>("height");
+			width = preferredSize.Get<int>("width");
+			height = preferredSize.Get<int>("height");
 		}
 		catch (System.Exception)
 		{
@@ -32,18 +32,18 @@ public class StartBackgroundCamera : MonoBehaviour
 		}
 		finally
 		{
-			if (aclSize != null)
-				aclSize.Dispose();
-			if (aclParameters != null)
-				aclParameters.Dispose();
-			if (aclObject != null)
+			if (preferredSize != null)
+				preferredSize.Dispose();
+			if (parameters != null)
+				parameters.Dispose();
+			if (cameraObject != null)
 			{
 				// Releases the camera opened above so the device is free for the WebCamTexture.
-				aclObject.Call("release");
-				aclObject.Dispose();
+				cameraObject.Call("release");
+				cameraObject.Dispose();
 			}
-			if (aclClass != null)
-				aclClass.Dispose();
+			if (cameraClass != null)
+				cameraClass.Dispose();
 		}
 		
 		// Uses the first listed device, so at least one must exist.

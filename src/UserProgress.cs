@@ -71,7 +71,7 @@ public class UserProgress
 	/// lists instead of null.
 	/// </summary>
 	[OnDeserializing]
-	private void HandleOnDeselializing(StreamingContext sc)
+	private void HandleOnDeserializing(StreamingContext sc)
 	{
 		Initialize();
 	}
