@@ -49,9 +49,7 @@ public class AnimatorSpaceshipControls : MonoBehaviour
         }
 
         // left and right tilt
-        float banking = acceleration.x;
-
-        this.banking = banking;
+        banking = acceleration.x;
 
         // in units for a second
         SideSpeed = maxSideSpeed / maxTilt * banking;

@@ -40,8 +40,8 @@ public class Asteroid : MonoBehaviour, IDestructible
 	protected void Awake()
 	{
 		this.pooler = GameObject.FindWithTag("GameController").GetComponent<Pooler>();
-		this._rigidbody = base.GetComponent<Rigidbody>();
-		this._animator = base.GetComponent<Animator>();
+		this._rigidbody = GetComponent<Rigidbody>();
+		this._animator = GetComponent<Animator>();
 		foreach (Renderer renderer in GetComponentsInChildren<Renderer>())
 		{
 			Destroy(renderer.material);

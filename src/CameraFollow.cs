@@ -29,7 +29,7 @@ public class CameraFollow : MonoBehaviour
 
 	protected void Awake() 
 	{
-		this._transform = base.transform;
+		this._transform = transform;
 	}
 	
 	protected void Start()

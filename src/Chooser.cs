@@ -20,7 +20,7 @@ public abstract class Chooser : MonoBehaviour
 	
 	protected void Start()
 	{
-		grid.cellWidth=UIRoot.list[0].manualHeight*((float)Screen.width/(float)Screen.height);
+		grid.cellWidth=UIRoot.list[0].manualHeight*((float)Screen.width/Screen.height);
 		grid.Reposition();
 	}
 	

@@ -50,10 +50,10 @@ public class Hotspot : MonoBehaviour
 	
 	void Awake () 
 	{
-		if (action == ActionType.ShowInfoSlider && (bool)_go) {
+		if (action == ActionType.ShowInfoSlider && _go) {
 			_panels = _go.GetComponentsInChildren<UIPanelAddon>();
 		}
-		else if (action == ActionType.ShowInfoSlider && !(bool)_go) {
+		else if (action == ActionType.ShowInfoSlider && !_go) {
 			Debug.LogWarning("You need to assign a prefab!");
 		}
 	}

@@ -26,8 +26,7 @@ public class MXTFPSmonitor : MonoBehaviour {
 		{
 			// display two fractional digits (f2 format)
 			float fps = accumulated/framesDrawn;
-			string format = System.String.Format("{0:F2} FPS",fps);
-			gameObject.GetComponent<UILabel>().text = format;
+			gameObject.GetComponent<UILabel>().text = System.String.Format("{0:F2} FPS",fps);
 			timeLeft = updateInterval;
 			accumulated = 0f;
 			framesDrawn = 0f;

@@ -37,8 +37,7 @@ public class Menu : MonoBehaviour
 	
 	public void Reload()
 	{
-		System.Action action=()=>{Loader.Reload();};
-		Confirmation.ShowConfirmation("Are you sure you want to?",action);
+		Confirmation.ShowConfirmation("Are you sure you want to?",()=>Loader.Reload());
 	}
 	
 	public void ShowShop()

@@ -31,7 +31,7 @@ public class MissionChooser : Chooser
 		if(activeIndex!=-1)
 		{
 			label.text=environments[activeIndex].name;
-			LevelMetadata metadata=LevelMetadatas.Instance.levelMetadatas.Where((lm,i)=>lm.level==environments[activeIndex].sceneName).Single();
+			LevelMetadata metadata=LevelMetadatas.Instance.levelMetadatas.Where(lm=>lm.level==environments[activeIndex].sceneName).Single();
 			if(metadata.ar)
 			{
 				if(webCamTexture==null)

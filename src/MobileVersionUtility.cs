@@ -16,7 +16,7 @@ public static class MobileVersionUtility
 						{
 							using (AndroidJavaObject pi = pm.Call<AndroidJavaObject> ("getPackageInfo", pkgname, 0))
 							{
-								return (string) pi.Get<string> ("versionName");
+								return pi.Get<string> ("versionName");
 							}
 						}
 					}

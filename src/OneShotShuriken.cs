@@ -27,6 +27,6 @@ public class OneShotShuriken : MonoBehaviour
 	private IEnumerator DelayUntilParticleEnd()
 	{
 		yield return new WaitForSeconds(this._particleSystem.duration);
-		this.pooler.DestroyObject(base.gameObject);
+		this.pooler.DestroyObject(gameObject);
 	}
 }

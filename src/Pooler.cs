@@ -88,7 +88,7 @@ public class Pooler : MonoBehaviour
 	
 	Transform CreateNewObject(string name, Vector3 position, Quaternion rotation) 
 	{
-		GameObject prefab = objects.Where( (obn,i) => obn.name == name ).Single().prefab;
+		GameObject prefab = objects.Where( obn => obn.name == name ).Single().prefab;
 		
 		GameObject newObj = (GameObject) Instantiate(prefab, position, rotation);
 		activeObjects[newObj] = name;

@@ -26,8 +26,7 @@ public class Session : ICloneable {
 					select lm;
 		if (mds.Count() > 0)
 		{
-			LevelMetadata m = mds.Single();
-			Loader.Load(this.level, m.movie);
+			Loader.Load(this.level, mds.Single().movie);
 		}
 		else 
 		{

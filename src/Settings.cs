@@ -4,7 +4,7 @@ public static class Settings
 	{
 		get
 		{
-			return (float)UserPrefs.Float["MusicVolume"];
+			return UserPrefs.Float["MusicVolume"];
 		}
 		set
 		{
@@ -16,7 +16,7 @@ public static class Settings
 	{
 		get
 		{
-			return (float)UserPrefs.Float["SoundVolume"];
+			return UserPrefs.Float["SoundVolume"];
 		}
 		set
 		{
@@ -28,7 +28,7 @@ public static class Settings
 	{
 		get
 		{
-			return (bool)UserPrefs.Bool["ShowTutorial"];
+			return UserPrefs.Bool["ShowTutorial"];
 		}
 		set
 		{
@@ -40,7 +40,7 @@ public static class Settings
 	{
 		get
 		{
-			return (bool)UserPrefs.Bool["ShowShopHelp"];
+			return UserPrefs.Bool["ShowShopHelp"];
 		}
 		set
 		{

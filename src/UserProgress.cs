@@ -137,8 +137,7 @@ public class UserProgress
 					// The binder limits which types the file may name. Anything else throws
 					// SerializationException.
 					binaryFormatter.Binder = new ProgressBinder();
-					UserProgress p = (UserProgress)binaryFormatter.Deserialize(fs);
-					return p;
+					return (UserProgress)binaryFormatter.Deserialize(fs);
 				}
 			}
 		}

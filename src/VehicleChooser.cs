@@ -7,7 +7,7 @@ public class VehicleChooser : Chooser
 	
 	public UILabel description;
 	
-	public VehicleChooser.NameToVehicle[] vehicles;
+	public NameToVehicle[] vehicles;
 
 	public UIButton continueButton;
 
@@ -37,15 +37,14 @@ public class VehicleChooser : Chooser
 	
 	protected override void UpdateChoice (GameObject centerObject)
 	{
-		Transform transform = centerObject.transform;
+		Transform centerTransform = centerObject.transform;
 		var children = grid.GetChildList();
-		int num = children.IndexOf(transform);
+		int num = children.IndexOf(centerTransform);
 		if (num != -1) {
 			label.text = vehicles[num].name.ToUpper();
 			description.text = vehicles[num].description;
 			Session.proposed.vehicle = vehicles[num].vehiclePrefab;
-			var available = vehicles[num].available;
-			this.CanContinue = available;
+			CanContinue = vehicles[num].available;
 		}
 	}
 }
