@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J5 to J8: the dialogs loaded from Resources, reached from the "Main" scene.
+// The dialogs loaded from Resources, reached from the "Main" scene.
 public class DialogTests : GameTest
 {
 	static void ShowStartScreen()

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-// J26: the display parts.
+// The display parts.
 public class DisplayTests : LevelTest
 {
 	[Fact]

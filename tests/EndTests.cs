@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-// J17 to J20: pausing, the tutorial, the end menu and the difficulty rules.
+// Pausing, the tutorial, the end menu and the difficulty rules.
 public class EndTests : LevelTest
 {
 	void Lose()

@@ -4,7 +4,7 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 
-// J28: the helpers.
+// The helpers.
 public class HelperTests : GameTest
 {
 	[Fact]

@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-// J1: the loader scene.
+// The loader scene.
 public class LoaderTests : GameTest
 {
 	[Fact]
@@ -45,7 +45,7 @@ public class LoaderTests : GameTest
 	}
 }
 
-// J9: playing to the finish.
+// Playing to the finish.
 public class FlightTests : LevelTest
 {
 	[Fact]

@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-// J22 to J24: screenshots, notifications and sharing on Android.
+// Screenshots, notifications and sharing on Android.
 public class MediaTests : GameTest
 {
 	// A panel with a label; an overlay starts hidden.

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J2 to J4: the start screen, the news feed and choosing a game, in the "Main" scene.
+// The start screen, the news feed and choosing a game, in the "Main" scene.
 public class MenuTests : GameTest
 {
 	[Fact]

@@ -8,7 +8,7 @@ using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 using Xunit;
 
-// J21: progress and settings survive a restart.
+// Progress and settings survive a restart.
 public class SavingTests : GameTest
 {
 	static DifficultyProgress Score(DifficultyLevel level, int score)

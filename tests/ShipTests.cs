@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-// J10 to J16: what happens to the ship in flight.
+// What happens to the ship in flight.
 public class ShipTests : LevelTest
 {
 	static float Alpha(string life) { return Find<UISprite>("UI Root/HUD/Health/" + life).alpha; }

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-// J25 and J27: the scan frame, hotspots, navigation dots, panels by ID, the level fade and the
+// The scan frame, hotspots, navigation dots, panels by ID, the level fade and the
 // inventory examples.
 public class UiPartTests : GameTest
 {
